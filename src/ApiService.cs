@@ -21,7 +21,7 @@ public struct LoadGameRespond
 
 public class ApiService : MonoBehaviour
 {
-    public static readonly string host = "https://api.game.example/api";
+    public static readonly string host = Environment.GetEnvironmentVariable("GAME_SERVER") is string server ? server + "/api" : "https://api.game.example/api";
 
     public static ApiService Instance { get; private set; }
     private ApiController apiController;

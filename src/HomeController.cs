@@ -307,6 +307,18 @@ public class HomeController : MonoBehaviour
             itemBtnSprite.sprite = itemBtnOn;
             potionBtnSprite.sprite = potionBtnOff;
             potionShopList.SetActive(false);
+            ShowItemShopList();
+        }));
+
+        potionShopBtn.onClick.AddListener((() =>
+        {
+            audioManager.sound.clip = audioManager.clickSound;
+            audioManager.sound.Play();
+            
+            potionShopList.SetActive(true);
+            potionBtnSprite.sprite = potionBtnOn;
+            itemBtnSprite.sprite = itemBtnOff;
+            itemShopList.SetActive(false);
         }));
         
         profileBtn.onClick.AddListener((() =>

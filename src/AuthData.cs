@@ -1,0 +1,4 @@
+public struct AuthData
+{
+    public string token;
+}

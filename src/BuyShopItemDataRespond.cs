@@ -1,0 +1,5 @@
+public class BuyShopItemDataRespond
+{
+    public int code;
+    public string message;
+}

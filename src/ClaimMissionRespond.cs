@@ -1,0 +1,5 @@
+public class ClaimMissionRespond
+{
+    public int code;
+    public string message;
+}

@@ -1,0 +1,6 @@
+public class CoinChangedRespond
+{
+    public int coin;
+    public int quake;
+    public int potion;
+}

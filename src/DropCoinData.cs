@@ -1,0 +1,5 @@
+public struct DropCoinData
+{
+    public int id;
+    public bool inFront;
+}

@@ -1,0 +1,5 @@
+public class FallItemRespond
+{
+    public int id;
+    public int type;
+}

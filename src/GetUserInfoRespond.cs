@@ -1,0 +1,6 @@
+public class GetUserInfoRespond
+{
+    public int code;
+    public string message;
+    public UserData data;
+}

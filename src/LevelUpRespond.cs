@@ -1,0 +1,4 @@
+public class LevelUpRespond
+{
+    public int level;
+}

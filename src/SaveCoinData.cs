@@ -1,0 +1,6 @@
+public struct SaveCoinData
+{
+    public int id;
+    public string attr;
+    public string rotate;
+}

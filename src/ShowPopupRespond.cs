@@ -1,0 +1,4 @@
+public class ShowPopupRespond
+{
+    public string message;
+}

@@ -1,0 +1,5 @@
+public class UpdateUserInfoRespond
+{
+    public int code;
+    public string message;
+}

@@ -1,0 +1,4 @@
+public struct UseItemData
+{
+    public string type;
+}

@@ -1,0 +1,6 @@
+public class UseItemRespond
+{
+    public bool wallcoin;
+    public int quake;
+    public int quakeLevelUsePotion;
+}
