@@ -90,16 +90,16 @@ public static class Program
                     else if (target.GetComponent<Slider>() is Slider slider) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
                     else if (target.GetComponent<TMP_InputField>() is TMP_InputField input) input.text = value;
                     else target.GetComponent<TMP_Dropdown>().value = int.Parse(value);
-                    return Describe(target);
+                    return words[1] + Describe(target);
                 case "type":
                     Find(words[1]).GetComponent<TMP_InputField>().Append(string.Join(" ", words.Skip(2)));
-                    return Describe(Find(words[1]));
+                    return words[1] + Describe(Find(words[1]));
                 case "call":
                     var go = Find(words[1]);
                     var script = go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(words[2]) != null)
                         ?? throw new ArgumentException($"no script on {words[1]} has {words[2]}");
                     var method = script.GetType().GetMethod(words[2]);
-                    var args = method.GetParameters().Select((p, i) => Convert.ChangeType(words[3 + i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+                    var args = method.GetParameters().Select((p, i) => 3 + i < words.Length ? Convert.ChangeType(words[3 + i], p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
                     method.Invoke(script, args);
                     return $"called {script.GetType().Name}.{words[2]}";
                 case "touch":

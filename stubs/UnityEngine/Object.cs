@@ -183,6 +183,7 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             var copy = Clone(source, parent, map);
+            copy.name = source.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
             PlayerLoop.Wake(copy);
@@ -193,7 +194,7 @@ namespace UnityEngine
         {
             bool building = PlayerLoop.building;
             PlayerLoop.building = true;
-            var go = new GameObject(source.name.Replace("(Clone)", "") + "(Clone)") { tag = source.tag };
+            var go = new GameObject(source.name) { tag = source.tag };
             go.SetActive(source.activeSelf);
             go.transform.SetParent(parent);
             go.transform.position = source.transform.position;

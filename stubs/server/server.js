@@ -31,9 +31,10 @@ function makeUser(email) {
   for (let i = 1; i <= 10; i++) {
     pool.push({ id: i, type: 0, attr: `${i % 5}.5,1,${Math.floor(i / 5) + 2}`, rotate: '0,0,0' });
   }
+  // A new player starts with a full quake bar and five potions, to try the power-ups.
   return {
     email, name: email.split('@')[0], avatar: '0', id: crypto.randomUUID(),
-    coin: 100, potion: 0, quakeCoin: 0, level: 1, exp: 0, nextLevelRequirement: 10,
+    coin: 100, potion: 5, quakeCoin: 40, level: 1, exp: 0, nextLevelRequirement: 10,
     spendCount: 0, dropCount: 0, totalItem: 0, pushCount: 0, claimed: {},
     isNewPool: true, pool, nextId: 11,
   };
