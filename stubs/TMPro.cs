@@ -5,7 +5,7 @@ namespace TMPro
 {
     public class TMP_Text : MonoBehaviour
     {
-        public string text;
+        public string text = "";
         public Color color = Color.white;
     }
 

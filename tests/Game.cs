@@ -37,7 +37,7 @@ public static class Game
         server.BeginOutputReadLine();
         AppDomain.CurrentDomain.ProcessExit += (_, _) => server.Kill();
         Environment.SetEnvironmentVariable("GAME_SERVER", $"http://127.0.0.1:{port}");
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.GetTempFileName());
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
         while (true)
         {
             try
@@ -80,8 +80,16 @@ public static class Game
         }
     }
 
+    /// <summary>Runs frames for that much real time, for answers that change nothing.</summary>
+    public static void Settle(double seconds)
+    {
+        var clock = Stopwatch.StartNew();
+        Until(() => clock.Elapsed.TotalSeconds > seconds, "the time to pass");
+    }
+
     public static void Load(string scene)
     {
+        if (Scene == null && scene != "SplashScene") Load("SplashScene");
         SceneManager.LoadScene(scene);
         Until(() => Scene == scene, scene);
         Wait(0.1f);
@@ -90,7 +98,6 @@ public static class Game
     /// <summary>From the splash to the lobby, through the Google login as a new player.</summary>
     public static string Home()
     {
-        if (Scene == null) Load("SplashScene");
         Load("LoginScene");
         string email = $"player{++users}.{Environment.ProcessId}@example.com";
         Environment.SetEnvironmentVariable("GOOGLE_SIGNIN_EMAIL", email);

@@ -84,6 +84,6 @@ namespace UnityEngine.UI
 
     public class Text : MonoBehaviour
     {
-        public string text;
+        public string text = "";
     }
 }

@@ -81,7 +81,7 @@ async function handle(req, res) {
   console.log(req.method, url.pathname);
 
   if (route === 'POST /api/profile/login') {
-    if (!form.email) return send(res, { code: 1, message: 'Email is required' });
+    if (!/^[^@\s]+@[^@\s]+$/.test(form.email || '')) return send(res, { code: 1, message: 'A valid email is required' });
     if (!users[form.email]) users[form.email] = makeUser(form.email);
     const token = crypto.randomBytes(16).toString('hex');
     tokens[token] = form.email;
