@@ -139,7 +139,9 @@ public class LobbyTests
         Game.Run($"click {content}PotionShopPrefab(Clone)[0]/buyPotionBtn");
         Assert.Equal(50, Game.Data.userCoin.Value);
         Assert.Equal(6, Game.Data.userPotion.Value);
-        Game.Until(() => Active("HomeController/shopPanel/success_PopUp"), "the purchase");
+        Game.Data.userPotion.Value = 0;
+        Game.Until(() => Game.Data.userPotion.Value == 6, "the server's push to the player's socket");
+        Assert.True(Active("HomeController/shopPanel/success_PopUp"));
         Assert.Equal((50, 6), (ServerUser().data.coin, ServerUser().data.potion));
 
         Game.Run($"click {content}PotionShopPrefab(Clone)[3]/buyPotionBtn");
