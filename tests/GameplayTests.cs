@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using Spine.Unity;
@@ -21,13 +20,6 @@ public class GameplayTests
     private static string Text(string path) => Game.Get<TextMeshProUGUI>(path).text;
 
     private static Vector3[] Velocities() => Coins().Select(c => c.GetComponent<Rigidbody>().velocity).ToArray();
-
-    /// <summary>Runs frames for half a second of real time, so an answer the server would send has come.</summary>
-    private static void Settle()
-    {
-        var clock = Stopwatch.StartNew();
-        Game.Until(() => clock.ElapsedMilliseconds > 500, "half a second");
-    }
 
     private static void Relogin(string email)
     {
@@ -85,7 +77,7 @@ public class GameplayTests
     {
         Game.Table();
         Game.Run("touch 3 4 ui");
-        Settle();
+        Game.Settle(0.5);
         Assert.Equal(10, Coins().Length);
         Assert.Equal(100, Game.Data.userCoin.Value);
         Push(3, 4, 11);
@@ -103,7 +95,7 @@ public class GameplayTests
         Game.Until(() => Text(UI + "coinText") == "101", "the pay");
         Assert.Null(Coin(1));
         Game.Run("trigger FallFailView " + Holder + "/Coin(Clone)");
-        Settle();
+        Game.Settle(0.5);
         Assert.Null(Coin(2));
         Assert.Equal(8, Coins().Length);
         Assert.Equal((1, 101), (Game.Data.exp.Value, Game.Data.userCoin.Value));
@@ -129,12 +121,12 @@ public class GameplayTests
         Game.Until(() => Game.Get<Image>(UI + "coinQuakeBarFill").fillAmount == 0f, "the bar");
         var before = Velocities();
         Game.Run("click " + UI + "coinQuakeButton");
-        Settle();
+        Game.Settle(0.5);
         Assert.Equal(before, Velocities());
         Game.Run("click " + UI + "potionQuakeButton");
         Game.Until(() => Text(UI + "potionText") == "1" && Velocities().Zip(before).All(p => p.First.z < p.Second.z), "the potion quake");
         Game.Run("click " + UI + "giantCoinButton");
-        Settle();
+        Game.Settle(0.5);
         Assert.Equal(10, Coins().Length);
         Assert.Equal("1", Text(UI + "potionText"));
     }
