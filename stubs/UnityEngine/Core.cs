@@ -23,7 +23,6 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 back => new Vector3(0, 0, -1);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -41,7 +40,6 @@ namespace UnityEngine
     {
         public Vector3 eulerAngles;
         public static Quaternion identity => new Quaternion();
-        public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerAngles = new Vector3(x, y, z) };
         public static Quaternion Euler(Vector3 euler) => new Quaternion { eulerAngles = euler };
     }
 
@@ -78,12 +76,8 @@ namespace UnityEngine
         public static void LogException(Exception e) => Console.WriteLine("[Exception] " + e.GetType().Name + ": " + e.Message);
     }
 
-    public static class Random
-    {
-        private static readonly System.Random random = new System.Random();
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
-        public static int Range(int min, int max) => random.Next(min, max);
-    }
+    /// <summary>Named by LoadingScript's using alias; nothing draws from it.</summary>
+    public static class Random { }
 
     /// <summary>Reads assets from the Resources folder shipped next to the program.</summary>
     public static class Resources
@@ -214,7 +208,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
         /// <summary>The scene's root objects, and those kept across loads.</summary>
         public GameObject[] GetRootGameObjects() => PlayerLoop.roots.Where(g => !g.destroyed).ToArray();
     }
@@ -225,7 +218,7 @@ namespace UnityEngine.SceneManagement
         public static readonly List<(string name, Action build)> builders = new List<(string, Action)>();
         internal static int active = -1;
 
-        public static Scene GetActiveScene() => new Scene { name = active < 0 ? null : builders[active].name, buildIndex = active };
+        public static Scene GetActiveScene() => new Scene { name = active < 0 ? null : builders[active].name };
         public static void LoadScene(int sceneBuildIndex) => PlayerLoop.pendingScene = sceneBuildIndex;
         public static void LoadScene(string sceneName) => LoadScene(builders.FindIndex(b => b.name == sceneName));
 
