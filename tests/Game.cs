@@ -95,11 +95,11 @@ public static class Game
         Wait(0.1f);
     }
 
-    /// <summary>From the splash to the lobby, through the Google login as a new player.</summary>
-    public static string Home()
+    /// <summary>From the splash to the lobby, through the Google login (a new player unless one is named).</summary>
+    public static string Home(string email = null)
     {
         Load("LoginScene");
-        string email = $"player{++users}.{Environment.ProcessId}@example.com";
+        email ??= $"player{++users}.{Environment.ProcessId}@example.com";
         Environment.SetEnvironmentVariable("GOOGLE_SIGNIN_EMAIL", email);
         Run("call LoginSceneController LoginGoogle");
         Until(() => Scene == "HomeScene", "the lobby");
@@ -108,11 +108,17 @@ public static class Game
     }
 
     /// <summary>From the lobby onto the gameplay table.</summary>
-    public static void Table()
+    public static void Play()
     {
-        Home();
         Run("click HomeController/playBtn");
         Until(() => Scene == "GameplayScene", "the table");
         Wait(0.1f);
+    }
+
+    /// <summary>A new player's first table.</summary>
+    public static void Table()
+    {
+        Home();
+        Play();
     }
 }

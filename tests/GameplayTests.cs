@@ -21,22 +21,6 @@ public class GameplayTests
 
     private static Vector3[] Velocities() => Coins().Select(c => c.GetComponent<Rigidbody>().velocity).ToArray();
 
-    private static void Relogin(string email)
-    {
-        Game.Load("LoginScene");
-        Environment.SetEnvironmentVariable("GOOGLE_SIGNIN_EMAIL", email);
-        Game.Run("call LoginSceneController LoginGoogle");
-        Game.Until(() => Game.Scene == "HomeScene", "the lobby");
-        Play();
-    }
-
-    private static void Play()
-    {
-        Game.Run("click HomeController/playBtn");
-        Game.Until(() => Game.Scene == "GameplayScene", "the table");
-        Game.Wait(0.1f);
-    }
-
     private static void Push(int x, int y, int id)
     {
         Game.Run($"touch {x} {y}");
@@ -177,7 +161,7 @@ public class GameplayTests
         Game.Until(() => Game.Data.userCoin.Value == 100, "the pay");
         Game.Run("click " + UI + "backToHomeButton");
         Game.Until(() => Game.Scene == "HomeScene", "the lobby");
-        Play();
+        Game.Play();
         Assert.Null(Coin(1));
         Assert.Equal(new Vector3(3f, 4f, 0f), Coin(11).transform.position);
         Assert.Equal(10, Coins().Length);
@@ -187,14 +171,16 @@ public class GameplayTests
     public void LosingFocusAndQuittingSaveTheTable()
     {
         string email = Game.Home();
-        Play();
+        Game.Play();
         Push(3, 4, 11);
         Game.Run("focus false");
-        Relogin(email);
+        Game.Home(email);
+        Game.Play();
         Assert.Equal(new Vector3(3f, 4f, 0f), Coin(11).transform.position);
         Push(6, 7, 12);
         PlayerLoop.Broadcast("OnApplicationQuit");
-        Relogin(email);
+        Game.Home(email);
+        Game.Play();
         Assert.Equal(new Vector3(6f, 7f, 0f), Coin(12).transform.position);
     }
 

@@ -257,9 +257,7 @@ public class LobbyTests
         Game.Wait(1.6f);
         Assert.False(Active("HomeController/settingPanel/messageNotiPopUpPrefab"));
 
-        Game.Run("click HomeController/playBtn");
-        Game.Until(() => Game.Scene == "GameplayScene", "the table");
-        Game.Wait(0.1f);
+        Game.Play();
         Game.Run("click GameplayViewContainer/UIView/settingButton");
         Game.Wait(0.1f);
         Assert.Equal(0.3f, Game.Get<Slider>("GameplayViewContainer/settingPanel/musicSlider").value);
