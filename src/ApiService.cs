@@ -56,7 +56,7 @@ public class ApiService : MonoBehaviour
 
         var wwwForm = new WWWForm();
         wwwForm.AddField("email", email);
-        wwwForm.AddField("accessToken", token);
+        wwwForm.AddField("accessToken", token ?? "");
         var respond = await apiController.Post<LoginRespond>(url, wwwForm);
         callback?.Invoke(respond);
     }
@@ -143,9 +143,8 @@ public class ApiService : MonoBehaviour
         callback?.Invoke(respond);
     }
     public async Task GetMissionList(Action<MissionRespond> callback = null){
-        // The email is put into the query string as it stands without URL escaping, and paging is
-        // fixed to the first ten missions.
-        var endpoint = $"/mission/getMissionListShow?email={AbstractSingleton<GameDataServices>.Instance.userEmail}&page=1&limit=10";
+        // The email is escaped for the query string, and paging is fixed to the first ten missions.
+        var endpoint = $"/mission/getMissionListShow?email={Uri.EscapeDataString(AbstractSingleton<GameDataServices>.Instance.userEmail.Value)}&page=1&limit=10";
         var url = $"{host}{endpoint}";
 
         var accessToken = AbstractSingleton<GameDataServices>.Instance.accessToken.Value;

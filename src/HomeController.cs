@@ -222,7 +222,7 @@ public class HomeController : MonoBehaviour
             userShopCoin.text = a.ToString();
             Debug.Log($"@@^^User shop coin start: {dataServices.userCoin.Value}");
             
-        });
+        }).AddTo(this);
         
 
         dataServices.exp.ObserveEveryValueChanged(a => a.Value).Subscribe(a =>
@@ -231,12 +231,12 @@ public class HomeController : MonoBehaviour
             // requirement of 0 gives infinity or NaN as a float, not an exception.
             userProgressLevel.value = (float)a/dataServices.nextLevelRequirement.Value;
             Debug.Log("Progress is: " + ((float)a/dataServices.nextLevelRequirement.Value));
-        });
+        }).AddTo(this);
 
         dataServices.userLevel.ObserveEveryValueChanged(a => a.Value).Subscribe(_ =>
         {
             userLevel.text = dataServices.userLevel.Value.ToString();
-        });
+        }).AddTo(this);
 
         
         // The avatar name is a path under Resources; an unknown name makes Load return null and
@@ -454,30 +454,30 @@ public class HomeController : MonoBehaviour
         }
 
         /// <summary>
-        /// The load request is sent even when CheckConnection finds no network; its return only
-        /// leaves CheckConnection.
+        /// The load request is sent only when CheckConnection finds a network.
         /// </summary>
         public void PlayGame()
         {
 
+            if (!CheckConnection()) return;
             dataServices.isLoading.Value = true;
-            CheckConnection();
 
             SocketService.Instance.EmitLoadGame(); // Load the game
 
         }
 
-        private void CheckConnection()
+        private bool CheckConnection()
         {
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
                 connectPopUp.SetActive(true);
-                return;
+                return false;
             }
             else
             {
                 connectPopUp.SetActive(false);
             }
+            return true;
         }
 
 

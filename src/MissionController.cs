@@ -97,9 +97,9 @@ public class MissionController : MonoBehaviour
                         go.GetComponent<MissionPrefab>().disableMissionBG.SetActive(false);
                         go.GetComponent<MissionPrefab>().claimMissionBtn.onClick.AddListener((async () =>
                         {
-                            // Coins are added locally before the server answers, so a failed claim
-                            // still leaves the higher coin value shown. The listener is never
-                            // removed, so a second click adds the reward again.
+                            // Coins are added locally before the server answers and taken back if
+                            // the claim fails; a row already claimed ignores further clicks.
+                            if (claimed) return;
                             claimed = true;
                             GameDataServices.Instance.userCoin.Value += reward;
                             Debug.Log($"%% Type: {type}");
@@ -127,6 +127,11 @@ public class MissionController : MonoBehaviour
                                         AudioSceneManager.Instance.sound.clip = AudioSceneManager.Instance.missionClaimSound;
                                         AudioSceneManager.Instance.sound.Play();
                                         success_PopUp.SetActive(true);
+                                    }
+                                    else
+                                    {
+                                        claimed = false;
+                                        GameDataServices.Instance.userCoin.Value -= reward;
                                     }
                                 });
                         }));

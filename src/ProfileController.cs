@@ -52,7 +52,7 @@ public class ProfileController : MonoBehaviour
         dataServices.userName.ObserveEveryValueChanged(a => a.Value).Subscribe(_ =>
         {
             userName.text = dataServices.userName.Value.ToString();
-        });
+        }).AddTo(this);
         // Progress is exp divided by the next level requirement; 30 exp of 120 gives a slider
         // value of 0.25.
         dataServices.exp.ObserveEveryValueChanged(a => a.Value).Subscribe
@@ -61,17 +61,17 @@ public class ProfileController : MonoBehaviour
             // The requirement is read when exp changes, so a changed requirement alone does not
             // redraw the bar.
             userProgressLevel.value = (float)a / dataServices.nextLevelRequirement.Value;
-        });
+        }).AddTo(this);
         dataServices.userLevel.ObserveEveryValueChanged(a => a.Value).Subscribe(_ =>
             {
                 userLevel.text = dataServices.userLevel.Value.ToString();
-            });
+            }).AddTo(this);
         
         dataServices.userCoin.ObserveEveryValueChanged(a => a.Value).Subscribe(
             a =>
             {
                 userCoin.text = a.ToString();
-            });
+            }).AddTo(this);
         
         ButtonEvent();
         UserName();

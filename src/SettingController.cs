@@ -144,6 +144,7 @@ public class SettingController : MonoBehaviour
         {
             soundSlider.enabled = false;
             soundControl.mute = true;
+            soundCurrentImage.sprite = soundOffImage;
             
             musicControl.mute = true;
             musicSlider.enabled = false;
@@ -187,6 +188,7 @@ public class SettingController : MonoBehaviour
         {
             musicSlider.enabled = false;
             musicControl.mute = true;
+            musicCurrentImage.sprite = musicOffImage;
         }
     }
 

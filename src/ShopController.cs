@@ -30,7 +30,7 @@ public class ShopController : MonoBehaviour
     private void Start()
     {
         ShowPotionShopList();
-        dataServices.userCoin.ObserveEveryValueChanged(a => a.Value).SubscribeToText(coinInShop);
+        dataServices.userCoin.ObserveEveryValueChanged(a => a.Value).SubscribeToText(coinInShop).AddTo(this);
         closeShopBtn.onClick.AddListener(() =>
         {
             this.gameObject.SetActive(false);

@@ -55,20 +55,20 @@ public class UIView : MonoBehaviour
         // A requirement of 0 gives Infinity or NaN here.
         levelProgressSlider.value = (float)gameData.exp.Value / (float)gameData.nextLevelRequirement.Value;
 
-        gameData.userCoin.ObserveEveryValueChanged(a => a.Value).SubscribeToText(coinText);
-        gameData.userPotion.ObserveEveryValueChanged(a => a.Value).SubscribeToText(potionText);
+        gameData.userCoin.ObserveEveryValueChanged(a => a.Value).SubscribeToText(coinText).AddTo(this);
+        gameData.userPotion.ObserveEveryValueChanged(a => a.Value).SubscribeToText(potionText).AddTo(this);
         // One potion count feeds both the HUD and the shop label.
-        gameData.userPotion.ObserveEveryValueChanged(a => a.Value).SubscribeToText(potionShopText);
+        gameData.userPotion.ObserveEveryValueChanged(a => a.Value).SubscribeToText(potionShopText).AddTo(this);
 
-        gameData.userLevel.ObserveEveryValueChanged(a => a.Value).SubscribeToText(levelText);
+        gameData.userLevel.ObserveEveryValueChanged(a => a.Value).SubscribeToText(levelText).AddTo(this);
         // The text refreshes only when exp changes, not when the requirement alone does.
-        gameData.exp.ObserveEveryValueChanged(a => a.Value.ToString() + "/" + gameData.nextLevelRequirement.ToString()).SubscribeToText(levelProgressText);
-        gameData.exp.ObserveEveryValueChanged(a => a.Value).Subscribe(a => { levelProgressSlider.value = (float)a / (float)gameData.nextLevelRequirement.Value; });
+        gameData.exp.ObserveEveryValueChanged(a => a.Value.ToString() + "/" + gameData.nextLevelRequirement.ToString()).SubscribeToText(levelProgressText).AddTo(this);
+        gameData.exp.ObserveEveryValueChanged(a => a.Value).Subscribe(a => { levelProgressSlider.value = (float)a / (float)gameData.nextLevelRequirement.Value; }).AddTo(this);
 
         gameData.userQuakeCoin.ObserveEveryValueChanged(a => a.Value).Subscribe(a =>
         {
             coinQuakeBarFill.fillAmount = (float)a / 40f;
-        });
+        }).AddTo(this);
 
         coinQuakeButton.OnClickAsObservable().Subscribe(_ =>
         {

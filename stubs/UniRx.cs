@@ -1,5 +1,5 @@
 // Stand-in for UniRx: ReactiveProperty, ObserveEveryValueChanged polled by the player loop,
-// Subscribe with an action, and Button.OnClickAsObservable.
+// Subscribe with an action, Button.OnClickAsObservable, and AddTo.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -67,6 +67,23 @@ namespace UniRx
                 button.onClick.AddListener(() => onNext(new Unit()));
                 return new Disposable(() => { });
             });
+    }
+
+    /// <summary>Disposes what was added to its GameObject when that is destroyed.</summary>
+    internal sealed class ObservableDestroyTrigger : MonoBehaviour
+    {
+        internal readonly List<IDisposable> disposables = new List<IDisposable>();
+        private void OnDestroy() => disposables.ForEach(d => d.Dispose());
+    }
+
+    public static class DisposableExtensions
+    {
+        public static T AddTo<T>(this T disposable, Component gameObjectComponent) where T : IDisposable
+        {
+            var trigger = gameObjectComponent.GetComponent<ObservableDestroyTrigger>() ?? gameObjectComponent.gameObject.AddComponent<ObservableDestroyTrigger>();
+            trigger.disposables.Add(disposable);
+            return disposable;
+        }
     }
 }
 

@@ -48,12 +48,14 @@ public class GameplayTests
             Game.Run("network off");
             Game.Run("click HomeController/playBtn");
             Assert.True(Program.Find("HomeController/connectPopUp").activeSelf);
+            Game.Settle(0.5);
+            Assert.Equal(("HomeScene", false), (Game.Scene, Game.Data.isLoading.Value));
         }
         finally
         {
             Game.Run("network on");
-            Game.Until(() => Game.Scene == "GameplayScene", "the late LoadGame");
         }
+        Game.Play();
     }
 
     [Fact]
@@ -165,6 +167,23 @@ public class GameplayTests
         Assert.Null(Coin(1));
         Assert.Equal(new Vector3(3f, 4f, 0f), Coin(11).transform.position);
         Assert.Equal(10, Coins().Length);
+    }
+
+    [Fact]
+    public void ScreensThatAreLeftStopWritingTheirLabels()
+    {
+        Game.Home();
+        Game.Run("click HomeController/profileBtn");
+        Game.Wait(0.1f);
+        var labels = new[] { "HomeController/userCoin", "HomeController/profileScreen/userCoin" }.Select(Game.Get<TextMeshProUGUI>).ToList();
+        Game.Play();
+        labels.Add(Game.Get<TextMeshProUGUI>(UI + "coinText"));
+        Game.Run("click " + UI + "backToHomeButton");
+        Game.Until(() => Game.Scene == "HomeScene", "the lobby");
+        Game.Play();
+        Push(3, 4, 11);
+        Game.Until(() => Text(UI + "coinText") == "99", "the spent coin");
+        Assert.All(labels, label => Assert.Equal("100", label.text));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -169,8 +170,8 @@ public class LobbyTests
         Assert.Equal("itemBtnOff", Game.Get<Image>("HomeController/itemBtnSprite").sprite.name);
     }
 
-    [Fact]
-    public void AFinishedMissionIsClaimedOnceAndAnUnfinishedOneStaysGrey()
+    /// <summary>A new player who has pushed one coin, in front of the mission list.</summary>
+    private static Transform FinishedMission()
     {
         Game.Table();
         Game.Run("touch 3 4");
@@ -181,6 +182,13 @@ public class LobbyTests
         Game.Run("click HomeController/missionBtn");
         var rows = Program.Find("HomeController/missionPanel/missionContent").transform;
         Game.Until(() => rows.childCount == 3, "the missions");
+        return rows;
+    }
+
+    [Fact]
+    public void AFinishedMissionIsClaimedOnceAndAnUnfinishedOneStaysGrey()
+    {
+        var rows = FinishedMission();
         var pushed = rows.GetChild(0).GetComponent<MissionPrefab>();
         Assert.Equal(1f, pushed.missionSlider.value);
         Assert.False(pushed.disableMissionBG.activeSelf);
@@ -192,6 +200,19 @@ public class LobbyTests
         Game.Run("click HomeController/missionPanel/missionContent/MissionPrefab(Clone)[0]/claimMissionBtn");
         Game.Wait(0.5f);
         Assert.Equal(119, ServerUser().data.coin);
+        Assert.Equal(119, Game.Data.userCoin.Value);
+    }
+
+    [Fact]
+    public void AClaimTheServerRefusesTakesTheRewardBack()
+    {
+        var row = FinishedMission().GetChild(0).GetComponent<MissionPrefab>();
+        ApiService.Instance.ClaimMission(Game.Data.accessToken.Value, Game.Data.userEmail.Value, 1, Game.Data.socketId.Value);
+        Game.Until(() => Game.Data.userCoin.Value == 119, "the claim made elsewhere");
+        Game.Run("click HomeController/missionPanel/missionContent/MissionPrefab(Clone)[0]/claimMissionBtn");
+        Game.Settle(0.5);
+        Assert.Equal(119, Game.Data.userCoin.Value);
+        Assert.False(row.disableMissionBG.activeSelf);
     }
 
     [Fact]
@@ -336,7 +357,16 @@ public class LobbyTests
         Game.Run("call DropdownSample OnButtonClick");
         Assert.Equal("Selected values:\n0 - 2", Text("DropdownSample/text"));
         Assert.Equal(new Vector3(1.5f, 2f, 3f), Util.Instance.StringToVector3("1.5,2,3"));
-        Assert.Throws<FormatException>(() => Util.Instance.StringToVector3("-1,2,3"));
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(new Vector3(-1.5f, 2f, 3f), Util.Instance.StringToVector3("-1.5,2,3"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
