@@ -53,7 +53,7 @@ public class UIView : MonoBehaviour
         // The bar fills at 40 quake coins; e.g. 10 gives 0.25.
         coinQuakeBarFill.fillAmount = gameData.userQuakeCoin.Value / 40f;
         // A requirement of 0 gives Infinity or NaN here.
-        levelProgressSlider.value = (float)gameData.exp.Value / (float)gameData.nextLevelRequirement.Value;
+        levelProgressSlider.value = (float)gameData.exp.Value / gameData.nextLevelRequirement.Value;
 
         gameData.userCoin.ObserveEveryValueChanged(a => a.Value).SubscribeToText(coinText).AddTo(this);
         gameData.userPotion.ObserveEveryValueChanged(a => a.Value).SubscribeToText(potionText).AddTo(this);
@@ -63,11 +63,11 @@ public class UIView : MonoBehaviour
         gameData.userLevel.ObserveEveryValueChanged(a => a.Value).SubscribeToText(levelText).AddTo(this);
         // The text refreshes only when exp changes, not when the requirement alone does.
         gameData.exp.ObserveEveryValueChanged(a => a.Value.ToString() + "/" + gameData.nextLevelRequirement.ToString()).SubscribeToText(levelProgressText).AddTo(this);
-        gameData.exp.ObserveEveryValueChanged(a => a.Value).Subscribe(a => { levelProgressSlider.value = (float)a / (float)gameData.nextLevelRequirement.Value; }).AddTo(this);
+        gameData.exp.ObserveEveryValueChanged(a => a.Value).Subscribe(a => { levelProgressSlider.value = (float)a / gameData.nextLevelRequirement.Value; }).AddTo(this);
 
         gameData.userQuakeCoin.ObserveEveryValueChanged(a => a.Value).Subscribe(a =>
         {
-            coinQuakeBarFill.fillAmount = (float)a / 40f;
+            coinQuakeBarFill.fillAmount = a / 40f;
         }).AddTo(this);
 
         coinQuakeButton.OnClickAsObservable().Subscribe(_ =>

@@ -1,5 +1,0 @@
-public struct DropCoinData
-{
-    public int id;
-    public bool inFront;
-}

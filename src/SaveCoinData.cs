@@ -1,6 +1,0 @@
-public struct SaveCoinData
-{
-    public int id;
-    public string attr;
-    public string rotate;
-}

@@ -1,4 +1,0 @@
-public struct UseItemData
-{
-    public string type;
-}
