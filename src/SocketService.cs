@@ -148,9 +148,7 @@ public class SocketService : MonoBehaviour
     public void EmitAuth(string token)
     {
         JSONObject json = new JSONObject();
-        AuthData data;
-        data.token = token;
-        json.AddField("token", data.token);
+        json.AddField("token", token);
         Debug.Log("[SocketIO] auth");
         socket.Emit("auth", json);
     }
@@ -173,11 +171,8 @@ public class SocketService : MonoBehaviour
     public void EmitDropCoin(int id, bool inFront)
     {
         JSONObject json = new JSONObject();
-        DropCoinData data;
-        data.id = id;
-        data.inFront = inFront;
-        json.AddField("id", data.id);
-        json.AddField("inFront", data.inFront);
+        json.AddField("id", id);
+        json.AddField("inFront", inFront);
         Debug.Log("[SocketIO] DropCoin " + json);
         socket.Emit("DropCoin", json);
     }
@@ -185,9 +180,7 @@ public class SocketService : MonoBehaviour
     public void EmitUseItem(string itemType)
     {
         JSONObject json = new JSONObject();
-        UseItemData data;
-        data.type = itemType;
-        json.AddField("type", data.type);
+        json.AddField("type", itemType);
         Debug.Log("[SocketIO] UseItem " + json);
         socket.Emit("UseItem", json);
     }
@@ -199,13 +192,9 @@ public class SocketService : MonoBehaviour
     {
         Debug.Log(string.Format("Save coin: {0} ---- {1} ---- {2}", id, coinPos, coinRotate));
         JSONObject json = new JSONObject();
-        SaveCoinData data;
-        data.id = id;
-        data.attr = coinPos;
-        data.rotate = coinRotate;
-        json.AddField("id", data.id);
-        json.AddField("attr", data.attr);
-        json.AddField("rotate", data.rotate);
+        json.AddField("id", id);
+        json.AddField("attr", coinPos);
+        json.AddField("rotate", coinRotate);
         Debug.Log("[SocketIO] SaveCoin " + json);
         socket.Emit("SaveCoin", json);
     }
