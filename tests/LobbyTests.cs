@@ -142,7 +142,7 @@ public class LobbyTests
         Assert.Equal(6, Game.Data.userPotion.Value);
         Game.Data.userPotion.Value = 0;
         Game.Until(() => Game.Data.userPotion.Value == 6, "the server's push to the player's socket");
-        Assert.True(Active("HomeController/shopPanel/success_PopUp"));
+        Game.Until(() => Active("HomeController/shopPanel/success_PopUp"), "the purchase's answer");
         Assert.Equal((50, 6), (ServerUser().data.coin, ServerUser().data.potion));
 
         Game.Run($"click {content}PotionShopPrefab(Clone)[3]/buyPotionBtn");
